@@ -62,8 +62,8 @@ namespace ZenriVel.AvaloniaControls
             {
                 UIDispatcherPriority.Inactive => DispatcherPriority.SystemIdle,
                 UIDispatcherPriority.Idle => DispatcherPriority.ApplicationIdle,
-                UIDispatcherPriority.ContextIdle => DispatcherPriority.Background,
-                UIDispatcherPriority.Background => DispatcherPriority.ContextIdle,
+                UIDispatcherPriority.ContextIdle => DispatcherPriority.ContextIdle,
+                UIDispatcherPriority.Background => DispatcherPriority.Background,
                 UIDispatcherPriority.Input => DispatcherPriority.Input,
                 UIDispatcherPriority.Loaded => DispatcherPriority.Loaded,
                 UIDispatcherPriority.Normal => DispatcherPriority.Normal,

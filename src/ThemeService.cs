@@ -84,15 +84,16 @@ namespace ZenriVel.AvaloniaControls
                     Themes.HighContrast => FluentAvaloniaTheme.HighContrastTheme,
                     _ => (ThemeVariant?)null,
                 };
-                if (Application.Current != null)
-                {
-                    Application.Current.RequestedThemeVariant = themeVariant;
-                }
                 if (faTheme != null)
                 {
                     // Only the System choice (null variant) lets FluentAvalonia follow the
-                    // operating system theme.
+                    // operating system theme. Set first: turning it on overwrites the requested
+                    // variant with the system's.
                     faTheme.PreferSystemTheme = themeVariant == null;
+                }
+                if (Application.Current != null)
+                {
+                    Application.Current.RequestedThemeVariant = themeVariant;
                 }
             });
         }
