@@ -18,10 +18,10 @@ namespace ZenriVel.AvaloniaControls
 
         public ThemeVariant? CurrentThemeVariant => Application.Current?.RequestedThemeVariant;
         /// <summary>
-        /// A null requested variant means following the system; any variant other than the four
-        /// known ones throws.
+        /// A null or default requested variant means following the system; any variant other than
+        /// the four known ones throws.
         /// </summary>
-        public Themes CurrentTheme => CurrentThemeVariant == null ? Themes.System :
+        public Themes CurrentTheme => CurrentThemeVariant == null || CurrentThemeVariant == ThemeVariant.Default ? Themes.System :
             CurrentThemeVariant == ThemeVariant.Dark ? Themes.Dark :
                 CurrentThemeVariant == ThemeVariant.Light ? Themes.Light :
                     CurrentThemeVariant == FluentAvaloniaTheme.HighContrastTheme ? Themes.HighContrast :

@@ -1,5 +1,7 @@
+using Avalonia;
 using Avalonia.Headless.XUnit;
 using Avalonia.Media;
+using Avalonia.Styling;
 using Xunit;
 
 namespace ZenriVel.AvaloniaControls.Tests;
@@ -32,5 +34,9 @@ public class ThemeServiceTests
         service.SetThemeAndAccent("", "#445566");
         Assert.Equal(ThemeService.Themes.System, service.CurrentTheme);
         Assert.Null(service.CurrentAccent);
+
+        // The default variant, as markup or the framework leaves it, follows the system.
+        Application.Current!.RequestedThemeVariant = ThemeVariant.Default;
+        Assert.Equal(ThemeService.Themes.System, service.CurrentTheme);
     }
 }
