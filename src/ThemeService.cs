@@ -43,10 +43,10 @@ namespace ZenriVel.AvaloniaControls
             {
                 // Only the part before the first dot is parsed, so "Dark.Blue" selects Dark; a
                 // leading dot keeps the whole string.
-                var space = themeName.IndexOf('.');
-                if (space > 0)
+                var dot = themeName.IndexOf('.');
+                if (dot > 0)
                 {
-                    themeName = themeName.Substring(0, space);
+                    themeName = themeName.Substring(0, dot);
                 }
                 // Parsing ignores case, so "dark" and "DARK" both match.
                 if (Enum.TryParse(themeName, true, out Themes theme))
