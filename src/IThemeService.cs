@@ -32,7 +32,7 @@ public interface IThemeService
 	/// <summary>
 	/// Sets the accent color for the entire application.
 	/// </summary>
-	void SetAccentColor(Avalonia.Media.Color? color);
+	void SetAccentColor(Color? color);
 
 	/// <summary>
 	/// Sets the theme and the accent color.

@@ -82,7 +82,7 @@ namespace ZenriVel.AvaloniaControls
                     Themes.Light => ThemeVariant.Light,
                     Themes.Dark => ThemeVariant.Dark,
                     Themes.HighContrast => FluentAvaloniaTheme.HighContrastTheme,
-                    _ => (ThemeVariant?)null,
+                    _ => null,
                 };
                 if (faTheme != null)
                 {
